@@ -1,0 +1,10 @@
+using System;
+
+namespace Zaltanix.Core.Game.Funnel
+{
+    [Serializable]
+    public class FunnelSettings
+    {
+        public string[] funnelNames;
+    }
+}
