@@ -1,0 +1,10 @@
+using System;
+using Zaltanix.Core.Game.Server.Calls.InApp.Sales;
+
+namespace zaltanix.killshow
+{
+    public interface ISalesSystem
+    {
+        void Purchase(string saleId, Action<CallPurchaseSale> onSuccess, Action onFail);
+    }
+}

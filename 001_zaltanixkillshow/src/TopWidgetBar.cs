@@ -1,0 +1,6 @@
+namespace zaltanix.killshow
+{
+    public class TopWidgetBar : KillShowBasicMenu
+    {
+    }
+}

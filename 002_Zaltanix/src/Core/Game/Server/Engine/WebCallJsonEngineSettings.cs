@@ -1,0 +1,10 @@
+using System;
+
+namespace Zaltanix.Core.Game.Server.Engine
+{
+    [Serializable]
+    public class WebCallJsonEngineSettings
+    {
+        public string url;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Zaltanix.Frameworks.Assertion.Systems
+{
+    [Serializable]
+    public class AssertionSystemSettings
+    {
+    }
+}

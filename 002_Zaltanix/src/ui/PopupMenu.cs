@@ -1,0 +1,6 @@
+namespace zaltanix.ui
+{
+    public class PopupMenu : BasicMenu
+    {
+    }
+}
