@@ -17,7 +17,6 @@ public class Object
 
     public static Object Instantiate(Object original)
     {
-        if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
         var source = original as GameObject ?? (original as Component)?.gameObject;
         if (source == null)
         {
@@ -55,7 +54,6 @@ public class Object
     {
         GameObject clone = CloneTree(original, map);
         clone.name = original.name + "(Clone)";
-        clone.transform.position = original.transform.position;
         foreach (Object o in map.Values)
             if (o is Component c) Remap(c, map);
         return clone;
@@ -251,46 +249,34 @@ public static class Time
     }
 }
 
-// Positions are translations only: a child's position is its parent's plus its own local offset.
 public class Transform : Component, IEnumerable
 {
     internal Transform parentT;
     internal List<Transform> children = new();
-    Vector3 local;
 
-    public Vector3 position
-    {
-        get => parentT == null ? local : parentT.position + local;
-        set => local = parentT == null ? value : value - parentT.position;
-    }
+    public Vector3 position { get; set; }
     public Vector3 forward { get; set; } = Vector3.forward;
-    public Transform parent { get => parentT; set => SetParent(value); }
+    public Transform parent => parentT;
     public int childCount => children.Count;
-    public Transform GetChild(int index) => children[index];
     public void SetParent(Transform parent) => SetParent(parent, true);
 
     public void SetParent(Transform parent, bool worldPositionStays)
     {
-        Vector3 world = position;
         parentT?.children.Remove(this);
         parentT = parent;
         parent?.children.Add(this);
-        if (worldPositionStays) position = world;
     }
 
-    public void DetachChildren() { foreach (Transform child in children.ToArray()) child.SetParent(null, true); }
+    public void DetachChildren() { foreach (Transform child in children.ToArray()) child.SetParent(null); }
 
     public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
     internal void TakeOver(Transform old)
     {
-        local = old.local;
-        forward = old.forward;
-        parentT = old.parentT;
-        if (parentT != null) parentT.children[parentT.children.IndexOf(old)] = this;
+        SetParent(old.parentT);
+        old.SetParent(null);
         children = old.children;
         foreach (Transform child in children) child.parentT = this;
-        old.parentT = null;
         old.children = new();
     }
 }
@@ -303,7 +289,7 @@ public class Camera : Behaviour
 {
     static Camera mainCamera;
     public float aspect { get; set; } = 16f / 9f;
-    public static Camera main { get => mainCamera ??= new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>(); set => mainCamera = value; }
+    public static Camera main => mainCamera ??= new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>();
 }
 
 public class Canvas : Behaviour { }
@@ -315,41 +301,21 @@ public class ParticleSystem : Component { public bool isPlaying { get; private s
 public struct Color
 {
     public float r, g, b, a;
-    public Color(float r, float g, float b) : this(r, g, b, 1f) { }
-    public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-    public static Color white => new Color(1f, 1f, 1f, 1f);
-    public static Color black => new Color(0f, 0f, 0f, 1f);
-    public static Color clear => new Color(0f, 0f, 0f, 0f);
-    public static bool operator ==(Color x, Color y) => x.Equals(y);
-    public static bool operator !=(Color x, Color y) => !x.Equals(y);
-    public override bool Equals(object other) => other is Color c && r.Equals(c.r) && g.Equals(c.g) && b.Equals(c.b) && a.Equals(c.a);
-    public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-    public override string ToString() => FormattableString.Invariant($"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})");
+    public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
+    public static Color white => new Color(1f, 1f, 1f);
 }
 
 public struct Vector3
 {
     public float x, y, z;
     public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-    public static Vector3 zero => new Vector3(0f, 0f, 0f);
     public static Vector3 forward => new Vector3(0f, 0f, 1f);
-    public static Vector3 operator +(Vector3 u, Vector3 v) => new Vector3(u.x + v.x, u.y + v.y, u.z + v.z);
-    public static Vector3 operator -(Vector3 u, Vector3 v) => new Vector3(u.x - v.x, u.y - v.y, u.z - v.z);
-    public static Vector3 operator *(Vector3 v, float d) => new Vector3(v.x * d, v.y * d, v.z * d);
-    public static Vector3 operator *(float d, Vector3 v) => v * d;
-    public static bool operator ==(Vector3 u, Vector3 v) => u.Equals(v);
-    public static bool operator !=(Vector3 u, Vector3 v) => !u.Equals(v);
-    public override bool Equals(object other) => other is Vector3 v && x.Equals(v.x) && y.Equals(v.y) && z.Equals(v.z);
-    public override int GetHashCode() => HashCode.Combine(x, y, z);
-    public override string ToString() => FormattableString.Invariant($"({x:F2}, {y:F2}, {z:F2})");
 }
 
 public static class Mathf
 {
     public static int Max(int a, int b) => a > b ? a : b;
-    public static float Max(float a, float b) => a > b ? a : b;
     public static int Clamp(int value, int min, int max) => value < min ? min : value > max ? max : value;
-    public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 }
 
 public static class Resources
@@ -367,12 +333,10 @@ public static class PlayerPrefs
     public static void SetString(string key, string value) => values[key] = value;
     public static bool HasKey(string key) => values.ContainsKey(key);
     public static void DeleteAll() => values.Clear();
-    public static void Save() { }
 }
 
 public static class Debug
 {
-    public static void Log(object message) => Console.Out.WriteLine(message);
     public static void LogError(object message) => Console.Error.WriteLine(message);
 }
 
@@ -383,4 +347,4 @@ public sealed class CreateAssetMenuAttribute : Attribute { public string fileNam
 public sealed class SerializeFieldAttribute : Attribute { }
 
 [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) => this.header = header; }
+public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }

@@ -1,31 +1,20 @@
 using System;
 using System.Linq;
 using Xunit;
-using Zaltanix.Example;
 using zaltanix.chests;
 using zaltanix.coreserver.calls;
-using zaltanix.killshow;
 
 namespace Zaltanix.Tests
 {
-    public class ChestSystemTests : IDisposable
+    public class ChestSystemTests : HostTest
     {
-        private const string Prizes = "{\"prizes\":[{\"Type\":0,\"json\":\"gold\",\"value\":300,\"highlight\":true}]}";
-        private readonly Host _host = new Host();
         private readonly ChestSystem _chests;
-        private readonly GameDynamicModel _player;
         private int _error;
         private int _prizes;
 
         public ChestSystemTests()
         {
-            _chests = _host.container.Resolve<ChestSystem>();
-            _player = _host.container.ResolveId<GameDynamicModel>("localplayer");
-        }
-
-        public void Dispose()
-        {
-            _host.Dispose();
+            _chests = Resolve<ChestSystem>();
         }
 
         private void OnError(int code)
@@ -74,7 +63,7 @@ namespace Zaltanix.Tests
 
             _player.user.resources["gems"] = 288;
             _chests.OpenInstantly("chest_b", "1", OnPrizes, OnError);
-            Assert.Equal(300, _prizes);
+            Assert.Equal(700, _prizes);
             Assert.False(_player.chests.ContainsKey("1"));
             Assert.Null(_player.chestWarehouse.Find("chest_b"));
         }
@@ -89,9 +78,9 @@ namespace Zaltanix.Tests
             _chests.FinishOpen("chest_a", "0", OnPrizes, OnError);
             Assert.Equal(ErrorCodes.ChestsInvalidTime, _error);
 
-            _player.user.finishBoosterTime.Value = (int) DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600;
+            _player.user.finishBoosterTime.Value = _now + 600;
             _chests.FinishOpen("chest_a", "0", OnPrizes, OnError);
-            Assert.Equal(300, _prizes);
+            Assert.Equal(700, _prizes);
             Assert.False(_player.chests.ContainsKey("0"));
             Assert.Null(_player.chestWarehouse.Find("chest_a"));
         }
@@ -109,7 +98,7 @@ namespace Zaltanix.Tests
             chest.startOpenTime = DateTime.UtcNow.AddHours(-2);
             chest.extraOpen = 1;
             _chests.FinishOpenFree("free_1", OnPrizes, OnError);
-            Assert.Equal(300, _prizes);
+            Assert.Equal(700, _prizes);
             Assert.True(_player.freeChests.ContainsKey("free_1"));
 
             chest.extraOpen = 2;
@@ -133,7 +122,7 @@ namespace Zaltanix.Tests
 
             _player.user.resources["gems"] = 30;
             _chests.FinishOpenInstantly("chest_a", "0", OnPrizes, OnError);
-            Assert.Equal(300, _prizes);
+            Assert.Equal(700, _prizes);
             Assert.False(_player.chests.ContainsKey("0"));
         }
 
@@ -142,7 +131,7 @@ namespace Zaltanix.Tests
         {
             _host.server.Reply("CallReduceTime", "{}");
             bool done = false;
-            int now = (int) DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            int now = _now;
 
             _chests.ReduceTime("chest_b", () => done = true, OnError);
             Assert.Equal(ErrorCodes.ChestsInvalidState, _error);
@@ -167,7 +156,7 @@ namespace Zaltanix.Tests
             Assert.Equal(TimeSpan.FromHours(8), timeLeft);
             Assert.Equal("gems", _chests.GetOpenInstantlyPriceResource());
 
-            _player.user.finishBoosterTime.Value = (int) DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 600;
+            _player.user.finishBoosterTime.Value = _now + 600;
             Assert.Equal(TimeSpan.FromHours(4), _chests.GetOpenTimeLeft(closed));
 
             var opening = _player.chestWarehouse.Find("chest_a");

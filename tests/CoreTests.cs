@@ -5,7 +5,6 @@ using UnityEngine;
 using Xunit;
 using Zaltanix.Core.Game.Configs;
 using Zaltanix.Core.Game.Funnel;
-using Zaltanix.Example;
 using Zaltanix.Frameworks.Assertion.Systems;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
@@ -18,20 +17,13 @@ using zaltanix.killshow;
 
 namespace Zaltanix.Tests
 {
-    public class CoreTests : IDisposable
+    public class CoreTests : HostTest
     {
-        private readonly Host _host = new Host();
-
-        public void Dispose()
-        {
-            _host.Dispose();
-        }
-
         [Fact]
         public void DebugSettingsBindBothSettingsAndTheEnginePostsToTheBoundUrl()
         {
-            Assert.NotNull(_host.container.Resolve<AssertionSystemSettings>());
-            var call = _host.container.Resolve<CallFactory>().Create<CallAddBooster>();
+            Assert.NotNull(Resolve<AssertionSystemSettings>());
+            var call = Resolve<CallFactory>().Create<CallAddBooster>();
             call.Time = 42;
             _host.server.Reply("CallAddBooster", "{\"Time\":43}");
             bool ok = false;
@@ -46,9 +38,9 @@ namespace Zaltanix.Tests
         [Fact]
         public void FunnelSystemGivesTheFunnelOfTheLocalPlayerWithinTheSettings()
         {
-            var funnel = _host.container.Resolve<IFunnelSystem>();
-            var user = _host.container.ResolveId<UserModel>("localplayer");
-            Assert.Same(funnel, _host.container.Resolve<FunnelSystem>());
+            var funnel = Resolve<IFunnelSystem>();
+            var user = _player.user;
+            Assert.Same(funnel, Resolve<FunnelSystem>());
 
             Assert.True(funnel.HasFunnel);
             Assert.Equal("tutorial_a", funnel.FunnelId);
@@ -63,9 +55,9 @@ namespace Zaltanix.Tests
         [Fact]
         public void LaunchSpinChecksTheSpinItsDatesAndTheResourcesBeforeTheServer()
         {
-            var spins = _host.container.Resolve<GachaSpinSystem>();
-            var spin = _host.container.Resolve<GameStaticModel>().GetGachaSpin("spin_daily");
-            var user = _host.container.ResolveId<UserModel>("localplayer");
+            var spins = Resolve<GachaSpinSystem>();
+            var spin = Resolve<GameStaticModel>().GetGachaSpin("spin_daily");
+            var user = _player.user;
             _host.server.Reply("CallSpinLaunch", "{\"prizes\":[{\"Type\":1,\"json\":\"dusk\",\"value\":1}]}");
             int error = 0;
             string prize = null;
@@ -95,10 +87,10 @@ namespace Zaltanix.Tests
         [Fact]
         public void CharacterFactoryMakesACharacterModelWithTheGameLevelingAndConfiguration()
         {
-            var staticModel = _host.container.Resolve<GameStaticModel>();
+            var staticModel = Resolve<GameStaticModel>();
             var template = (zaltanix.killshow.CharacterStaticModel) staticModel.GetCharacter("blaze");
 
-            var model = (CharacterModel) _host.container.Resolve<CharacterFactory>().Create(template, new CharacterDynamicModelFake("c1", "blaze"));
+            var model = (CharacterModel) Resolve<CharacterFactory>().Create(template, new CharacterDynamicModelFake("c1", "blaze"));
 
             Assert.Same(template, model.staticModel);
             Assert.Equal("c1", model.Id);
@@ -109,7 +101,7 @@ namespace Zaltanix.Tests
         [Fact]
         public void TheGameInstallerFillsTheWarehousesFromTheShippedData()
         {
-            var player = _host.container.ResolveId<GameDynamicModel>("localplayer");
+            var player = _player;
 
             Assert.Equal(new[] { 10, 20, 50 }, player.characterWarehouse.Find("dusk").staticModel.EvolutionQuantity);
             Assert.Equal(0, player.characterWarehouse.Find("blaze").Level);
