@@ -63,10 +63,11 @@ namespace Zaltanix.Tests
         {
             var popup = Menu<SalesPopup>();
             var store = Resolve<NativeInAppSystem>();
+            Resolve<GameStaticModel>().GetSaleInfo("sale_starter").subtitle_key = "OF_MISSING";
             Assert.True(popup.SetCurrentSale());
             popup.Show();
 
-            Assert.Equal(new[] { "Starter Pack", "Only once!", "x3", "$ 1.999" },
+            Assert.Equal(new[] { "Starter Pack", "OF_MISSING", "x3", "$ 1.999" },
                 new[] { popup.titleLabel.text, popup.subtitleLabel.text, popup.xValueLabel.text, popup.priceLabel.text });
             Assert.Equal(new Color(0.5f, 0.2f, 0.8f, 1f), popup.backGround.color);
             Assert.Equal(new[] { true, false }, popup.backgroundFxs.Select(fx => fx.gameObject.activeSelf && fx.isPlaying));

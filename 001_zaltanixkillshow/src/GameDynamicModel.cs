@@ -38,7 +38,7 @@ namespace zaltanix.killshow
 
         public IncrementalFlashSaleDynamicModel GetIncrementalFlashSale(int id)
         {
-            return incrementalFlashSales[id - 1];
+            return id >= 1 && id <= incrementalFlashSales.Count ? incrementalFlashSales[id - 1] : null;
         }
 
         public int GetItemQuantity(string id)

@@ -32,13 +32,8 @@ namespace zaltanix.killshow
 
         public IncrementalFlashSaleModel Find(string id)
         {
-            int index = int.Parse(id);
-            if (index < 1 || index > _gameDynamicModel.incrementalFlashSales.Count)
-            {
-                return null;
-            }
-
-            return new IncrementalFlashSaleModel(_gameDynamicModel.GetIncrementalFlashSale(index));
+            IncrementalFlashSaleDynamicModel dynamicModel = _gameDynamicModel.GetIncrementalFlashSale(int.Parse(id));
+            return dynamicModel == null ? null : new IncrementalFlashSaleModel(dynamicModel);
         }
     }
 }
