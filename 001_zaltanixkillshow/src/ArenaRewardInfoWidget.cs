@@ -1,17 +1,14 @@
 using System;
 using Zaltanix.Core.Game.Utils;
 using TMPro;
-using UnityEngine;
 
 namespace zaltanix.killshow
 {
-    public class ArenaRewardInfoWidget : MonoBehaviour
+    public class ArenaRewardInfoWidget : RadioButton
     {
         public TextMeshProUGUI nameLabel;
-        public GameObject selectedObject;
 
         public ArenaStaticModel staticModel { get; private set; }
-        public bool isSelected { get; private set; }
 
         private Action<ArenaRewardInfoWidget> _clickCallback;
 
@@ -29,18 +26,6 @@ namespace zaltanix.killshow
         public void OnClick()
         {
             _clickCallback(this);
-        }
-
-        public void Select()
-        {
-            isSelected = true;
-            selectedObject.SetActive(true);
-        }
-
-        public void Deselect()
-        {
-            isSelected = false;
-            selectedObject.SetActive(false);
         }
     }
 }

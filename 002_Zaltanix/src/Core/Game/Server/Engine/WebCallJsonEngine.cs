@@ -15,7 +15,6 @@ namespace Zaltanix.Core.Game.Server.Engine
 
         public void Send(CallBase call, Action<CallBase> onSuccess, Action<CallBase> onFail)
         {
-            string answer;
             try
             {
                 var content = new StringContent(JsonConvert.SerializeObject(call), Encoding.UTF8, "application/json");
@@ -25,8 +24,7 @@ namespace Zaltanix.Core.Game.Server.Engine
                     onFail(call);
                     return;
                 }
-                answer = response.Content.ReadAsStringAsync().Result;
-                JsonConvert.PopulateObject(answer, call);
+                JsonConvert.PopulateObject(response.Content.ReadAsStringAsync().Result, call);
             }
             catch (Exception)
             {
