@@ -135,10 +135,10 @@ namespace zaltanix.killshow
 			if(ipadFormatButtons == null)
 				return;
 
-			bool checkIpadApsect = Camera.main.aspect >=1.3f && Camera.main.aspect <= 1.61f;
+			bool checkIpadAspect = Camera.main.aspect >=1.3f && Camera.main.aspect <= 1.61f;
 			foreach (var ipadButton in ipadFormatButtons)
 			{
-				ipadButton.SetActive(checkIpadApsect);
+				ipadButton.SetActive(checkIpadAspect);
 			}
 		}
 

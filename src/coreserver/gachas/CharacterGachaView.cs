@@ -15,13 +15,13 @@ namespace zaltanix.coreserver.gachas
         
         }
     
-        protected override void SettupJson()
+        protected override void SetupJson()
         {
             prefab = Object.Instantiate<GameObject>(Resources.Load(model.json) as GameObject);
             prefab.transform.SetParent(this.transform, false);
         }
 
-        protected override void SetupHighlitght() { }
+        protected override void SetupHighlight() { }
 
         protected override void SetupValue() { }
     }

@@ -7,15 +7,15 @@ namespace zaltanix.coreserver.gachas
     {
         protected GachaPrizesModel model;
         public abstract void Setup(GachaPrizesModel model);
-        protected abstract void SettupJson();
+        protected abstract void SetupJson();
         protected abstract void SetupValue();
-        protected abstract void SetupHighlitght();
+        protected abstract void SetupHighlight();
 
         protected void Show()
         {
-            SettupJson();
+            SetupJson();
             SetupValue();
-            SetupHighlitght();
+            SetupHighlight();
         }
     }
 }

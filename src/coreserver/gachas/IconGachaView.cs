@@ -18,7 +18,7 @@ namespace zaltanix.coreserver.gachas
             Show();
         }
 
-        protected  override void SetupHighlitght()
+        protected  override void SetupHighlight()
         {
             if (model.highlight)
             {
@@ -26,7 +26,7 @@ namespace zaltanix.coreserver.gachas
             }
         }
 
-        protected override void SettupJson()
+        protected override void SetupJson()
         {
             icon = (Resources.Load(model.json + "Icon") as GameObject).GetComponent<SpriteRenderer>().sprite;
             imgHolder.sprite = icon;
