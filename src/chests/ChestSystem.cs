@@ -52,8 +52,6 @@ namespace zaltanix.chests
             call.Call(
                 (CallBase callObject) =>
                 {
-                    CallStartOpen callResult = (CallStartOpen)callObject;
-
                     if (successCallback != null)
                     {
                         successCallback();
@@ -131,9 +129,7 @@ namespace zaltanix.chests
             var chestStaticModel = _gameStaticModel.GetChest(chestModel.templateId);
             var serverTime = _serverTime.GetServerTime();
             var userModel = _userController.View.Model;
-            var finishBoosterTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            finishBoosterTime =
-                finishBoosterTime.AddSeconds((double) userModel.finishBoosterTime.Value);
+            var finishBoosterTime = DateTime.UnixEpoch.AddSeconds(userModel.finishBoosterTime.Value);
             var finishOpenTime = ChestModel.GetFinishOpenTime(chestModel, chestStaticModel, finishBoosterTime,
                 serverTime);
 
@@ -184,9 +180,7 @@ namespace zaltanix.chests
             var chestStaticModel = _gameStaticModel.GetChest(chestModel.templateId);
             var serverTime = _serverTime.GetServerTime();
             var userModel = _userController.View.Model;
-            var finishBoosterTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            finishBoosterTime =
-                finishBoosterTime.AddSeconds((double) userModel.finishBoosterTime.Value);
+            var finishBoosterTime = DateTime.UnixEpoch.AddSeconds(userModel.finishBoosterTime.Value);
             var finishOpenTime = ChestModel.GetFinishOpenTime(chestModel, chestStaticModel, finishBoosterTime,
                 serverTime);
 
@@ -244,9 +238,7 @@ namespace zaltanix.chests
             var chestStaticModel = _gameStaticModel.GetChest(chestModel.templateId);
             var serverTime = _serverTime.GetServerTime();
             var userModel = _userController.View.Model;
-            var finishBoosterTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            finishBoosterTime =
-                finishBoosterTime.AddSeconds((double) userModel.finishBoosterTime.Value);
+            var finishBoosterTime = DateTime.UnixEpoch.AddSeconds(userModel.finishBoosterTime.Value);
             var finishOpenTime = ChestModel.GetFinishOpenTime(chestModel, chestStaticModel, finishBoosterTime,
                 serverTime);
 
@@ -290,8 +282,7 @@ namespace zaltanix.chests
             var chestStaticModel = _gameStaticModel.GetChest(chestModel.templateId);
             var serverTime = _serverTime.GetServerTime();
             var userModel = _userController.View.Model;
-            var finishBoosterTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-            finishBoosterTime = finishBoosterTime.AddSeconds((double) userModel.finishBoosterTime.Value);
+            var finishBoosterTime = DateTime.UnixEpoch.AddSeconds(userModel.finishBoosterTime.Value);
             var finishOpenTime = ChestModel.GetFinishOpenTime(chestModel, chestStaticModel, finishBoosterTime, serverTime);
 
             TimeSpan timeLeft = finishOpenTime - serverTime;
@@ -308,8 +299,7 @@ namespace zaltanix.chests
             }
             else
             {
-                var finishBoosterTime = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                finishBoosterTime = finishBoosterTime.AddSeconds((double) _userController.View.Model.finishBoosterTime.Value);
+                var finishBoosterTime = DateTime.UnixEpoch.AddSeconds(_userController.View.Model.finishBoosterTime.Value);
                 var serverTime = _serverTimeController.GetServerTime();
                 int timeInSeconds = chestModel.template.time_to_open;
                 if (finishBoosterTime > serverTime)
@@ -441,8 +431,6 @@ namespace zaltanix.chests
             call.Call(
                 (CallBase callObject) =>
                 {
-                    CallReduceTime callResult = (CallReduceTime)callObject;
-
                     if (successCallback != null)
                     {
                         successCallback();
@@ -461,8 +449,6 @@ namespace zaltanix.chests
             call.Call(
                 (CallBase callObject) =>
                 {
-                    CallAddBooster callResult = (CallAddBooster)callObject;
-
                     if (successCallback != null)
                     {
                         successCallback();

@@ -12,7 +12,7 @@ namespace zaltanix.killshow
         {
             var inventory = new Dictionary<string, Inventory>();
 
-            ConfigurationStaticModel configurationModel = (ConfigurationStaticModel) _gameStaticModel.GetConfiguration();
+            ConfigurationStaticModel configurationModel = _gameStaticModel.GetConfiguration();
 
             var character = new CharacterModel(
                 (CharacterStaticModel) template,

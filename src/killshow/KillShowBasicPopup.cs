@@ -5,7 +5,6 @@ namespace zaltanix.killshow
 {
     public class KillShowBasicPopup : PopupMenu
     {
-        [Inject] protected MenuProvider _menuProvider;
         [Inject] protected MenuController _menuController;
     }
 }

@@ -71,7 +71,7 @@ namespace zaltanix.killshow
             }
 
             _saleInfo = _gameStaticModel.GetSaleInfo(_saleModel.id);
-            _inappModel = (InAppStaticModel)_gameStaticModel.GetInApp(_saleModel.in_app);
+            _inappModel = _gameStaticModel.GetInApp(_saleModel.in_app);
             _heroName = _inappModel.token_hero;
             _endDate = _saleModel.end_time.ToDate();
             SetInfo();

@@ -1,4 +1,3 @@
-using Zaltanix.Core.Game.Base.Model.Seasons;
 using Zaltanix.Core.Game.Base.System;
 using Zaltanix.Core.Game.Utils;
 using Zaltanix.Core.Game.Utils.ExtensionMethods;
@@ -27,7 +26,7 @@ namespace zaltanix.killshow
             arenaRewardInfoWidgetsScroller.SetClickCallback(OnArenaRewardInfoWidgetClick);
             arenaRewardInfoWidgetsScroller.Show();
 
-            var currentSeason = (Season)_seasonSystem.GetFirstNotFinishedSeason();
+            var currentSeason = _seasonSystem.GetFirstNotFinishedSeason();
 
             seasonCountdownWidget.SetSeason(currentSeason);
             seasonCountdownWidget.Show();

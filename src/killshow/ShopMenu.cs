@@ -78,7 +78,7 @@ namespace zaltanix.killshow
 				string strId = id.ToString();
 				IncrementalFlashSaleModel _incrementalFlashSaleModel = _incrementalFlashSalesWarehouse.Find(strId);
 
-				if (_incrementalFlashSaleModel != null && _incrementalFlashSaleModel.dynamicModel.show == true)
+				if (_incrementalFlashSaleModel != null && _incrementalFlashSaleModel.dynamicModel.show)
 				{
 					if(_incrementalFlashSaleModel.GetEndDate().Subtract( _serverTimeController.GetServerTime() ).TotalSeconds <=0)
 					{
@@ -143,8 +143,6 @@ namespace zaltanix.killshow
 				string strId = id.ToString();
 				IncrementalFlashSaleModel _incrementalFlashSaleModel = _incrementalFlashSalesWarehouse.Find(strId);
 
-				IncrementalFlashSaleDynamicModel _incrementalFlashSaleDynamicModel = _gameDynamicModel.GetIncrementalFlashSale(i+1);
-
 				shopCharacterItemWidget.SetCategoryId(_selectedCategoryButton.categoryId);
 				shopCharacterItemWidget.SetIncrementalFlashSaleModel(_incrementalFlashSaleModel);
 				shopCharacterItemWidget.Show();
@@ -173,9 +171,7 @@ namespace zaltanix.killshow
 				RefreshShopCharacterItemWidgets();
 				itemsMaskObject.gameObject.SetActive(false);
 				characterItemsMaskObject.gameObject.SetActive(true);
-				_messageBus.Notify<EventNewIncrementalFlashSaleNumber>(new EventNewIncrementalFlashSaleNumber()
-				{
-				});
+				_messageBus.Notify(new EventNewIncrementalFlashSaleNumber());
 			}
 			else
 			{

@@ -254,7 +254,7 @@ namespace zaltanix.killshow
 			string itemId = _cardModel.staticModel.evolution_items[Mathf.Clamp(cardLvl, 0,_cardModel.staticModel.evolution_items.Length - 1)];
 			int quantityActual = _gameDynamicModel.GetItemQuantity(itemId);
 			int quantityMax = _cardModel.staticModel.evolution_quantity[Mathf.Clamp(cardLvl, 0,_cardModel.staticModel.evolution_quantity.Length - 1)];
-			float result = (float)quantityActual / (float)quantityMax;
+			float result = (float)quantityActual / quantityMax;
 
 			return result;
 		}
@@ -297,7 +297,7 @@ namespace zaltanix.killshow
 			string itemId = _charModel.staticModel.EvolutionItems[Mathf.Clamp(cardLvl, 0,_charModel.staticModel.EvolutionItems.Length - 1)];
 			int quantityActual = _gameDynamicModel.GetItemQuantity(itemId);
 			int quantityMax = _charModel.staticModel.EvolutionQuantity[Mathf.Clamp(cardLvl, 0,_charModel.staticModel.EvolutionQuantity.Length - 1)];
-			float result = (float)quantityActual / (float)quantityMax;
+			float result = (float)quantityActual / quantityMax;
 
 			return result;
 		}

@@ -7,7 +7,7 @@ namespace Zaltanix.Core.Game.Utils.ExtensionMethods
     {
         public static DateTime ToDate(this int timestamp)
         {
-            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(timestamp);
+            return DateTime.UnixEpoch.AddSeconds(timestamp);
         }
 
         public static string ToCronometer(this int seconds)
