@@ -1,20 +1,23 @@
-using zaltanix.killshow;
 using System.Collections;
 using System.Collections.Generic;
+using Zaltanix.Core.Game.Base.Model.Inbox;
+using Zaltanix.Core.Game.Base.Systems;
+using zaltanix.taskmanager;
+using zaltanix.ui;
 using Zenject;
 
 namespace zaltanix.killshow
 {
-	public class TaskShowFinishSeasonMenu : global::zaltanix.taskmanager.Task
+	public class TaskShowFinishSeasonMenu : Task
 	{
 		#region injectables
 
 		[Inject]
-		private global::Zaltanix.Core.Game.Base.Systems.CoreInBoxSystem _coreInBoxSystem;
+		private CoreInBoxSystem _coreInBoxSystem;
 		[Inject]
-		private global::zaltanix.ui.MenuProvider _menuProvider;
+		private MenuProvider _menuProvider;
 		[Inject]
-		private global::zaltanix.ui.MenuController _menuController;
+		private MenuController _menuController;
 
 		#endregion injectables
 
@@ -26,7 +29,7 @@ namespace zaltanix.killshow
 		private void CheckInBoxMessages()
 		{
 			var inboxModel = _coreInBoxSystem.model;
-			foreach (KeyValuePair<string, global::Zaltanix.Core.Game.Base.Model.Inbox.Message> pair in inboxModel.messages)
+			foreach (KeyValuePair<string, Message> pair in inboxModel.messages)
 			{
 				var message = pair.Value;
 				if (message.type == "REWARDS" && string.IsNullOrEmpty(message.gacha) == false && message.gacha != "none") // only if the gacha is not none or empty.
@@ -39,7 +42,7 @@ namespace zaltanix.killshow
 			Complete();
 		}
 
-		private IEnumerator WaitAndShowMenu(global::Zaltanix.Core.Game.Base.Model.Inbox.Message inBoxMessage)
+		private IEnumerator WaitAndShowMenu(Message inBoxMessage)
 		{
 			while (_menuController.changingMenus)
 			{
