@@ -8,6 +8,7 @@ using zaltanix.resources;
 using zaltanix.corebase;
 using zaltanix.corebase.user;
 using Zaltanix.Core.Game.Base.Warehouses;
+using Zaltanix.Core.Game.Utils.ExtensionMethods;
 using Zenject;
 
 namespace zaltanix.chests
@@ -129,7 +130,7 @@ namespace zaltanix.chests
             var chestStaticModel = _gameStaticModel.GetChest(chestModel.templateId);
             var serverTime = _serverTime.GetServerTime();
             var userModel = _userController.View.Model;
-            var finishBoosterTime = DateTime.UnixEpoch.AddSeconds(userModel.finishBoosterTime.Value);
+            var finishBoosterTime = userModel.finishBoosterTime.Value.ToDate();
             var finishOpenTime = ChestModel.GetFinishOpenTime(chestModel, chestStaticModel, finishBoosterTime,
                 serverTime);
 
@@ -180,7 +181,7 @@ namespace zaltanix.chests
             var chestStaticModel = _gameStaticModel.GetChest(chestModel.templateId);
             var serverTime = _serverTime.GetServerTime();
             var userModel = _userController.View.Model;
-            var finishBoosterTime = DateTime.UnixEpoch.AddSeconds(userModel.finishBoosterTime.Value);
+            var finishBoosterTime = userModel.finishBoosterTime.Value.ToDate();
             var finishOpenTime = ChestModel.GetFinishOpenTime(chestModel, chestStaticModel, finishBoosterTime,
                 serverTime);
 
@@ -238,7 +239,7 @@ namespace zaltanix.chests
             var chestStaticModel = _gameStaticModel.GetChest(chestModel.templateId);
             var serverTime = _serverTime.GetServerTime();
             var userModel = _userController.View.Model;
-            var finishBoosterTime = DateTime.UnixEpoch.AddSeconds(userModel.finishBoosterTime.Value);
+            var finishBoosterTime = userModel.finishBoosterTime.Value.ToDate();
             var finishOpenTime = ChestModel.GetFinishOpenTime(chestModel, chestStaticModel, finishBoosterTime,
                 serverTime);
 
@@ -282,7 +283,7 @@ namespace zaltanix.chests
             var chestStaticModel = _gameStaticModel.GetChest(chestModel.templateId);
             var serverTime = _serverTime.GetServerTime();
             var userModel = _userController.View.Model;
-            var finishBoosterTime = DateTime.UnixEpoch.AddSeconds(userModel.finishBoosterTime.Value);
+            var finishBoosterTime = userModel.finishBoosterTime.Value.ToDate();
             var finishOpenTime = ChestModel.GetFinishOpenTime(chestModel, chestStaticModel, finishBoosterTime, serverTime);
 
             TimeSpan timeLeft = finishOpenTime - serverTime;
@@ -299,7 +300,7 @@ namespace zaltanix.chests
             }
             else
             {
-                var finishBoosterTime = DateTime.UnixEpoch.AddSeconds(_userController.View.Model.finishBoosterTime.Value);
+                var finishBoosterTime = _userController.View.Model.finishBoosterTime.Value.ToDate();
                 var serverTime = _serverTimeController.GetServerTime();
                 int timeInSeconds = chestModel.template.time_to_open;
                 if (finishBoosterTime > serverTime)
